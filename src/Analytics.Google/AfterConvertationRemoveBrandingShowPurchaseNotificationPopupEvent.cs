@@ -1,0 +1,11 @@
+using Analytics.Events.Common;
+
+namespace Analytics.Google
+{
+    public class AfterConvertationRemoveBrandingShowPurchaseNotificationPopupEvent : IEvent
+    {
+        public AfterConvertationRemoveBrandingShowPurchaseNotificationPopupEvent()
+        {
+        }
+    }
+}

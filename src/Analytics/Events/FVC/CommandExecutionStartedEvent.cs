@@ -1,0 +1,12 @@
+namespace Analytics.Events.FVC
+{
+    public class CommandExecutionStartedEvent : IEvent
+    {
+        public string CommandName { get; }
+
+        public CommandExecutionStartedEvent(string commandName)
+        {
+            CommandName = commandName;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Analytics.Events.FVC
+{
+    public class ConvertationWindowMinimizeEvent : IEvent
+    {
+        public ConvertationWindowMinimizeEvent()
+        {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace Analytics.Events.FVD
+{
+    public class FvdVideoDownloadEvent : IEvent
+    {
+        public long Size { get; }
+
+        public string Format { get; }
+
+        public string Duration { get; set; }
+
+        public string VideoQuality { get; set; }
+
+        public FvdVideoDownloadEvent(long size, string format, int videoWidth, int videoHeight, string duration)
+        {
+            Size = size;
+            Format = format;
+            VideoQuality = $"{videoWidth}x{videoHeight}";
+            Duration = duration;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Analytics.Events.FVD.PremiumPack
+{
+    public class FvdShowOfferEvent : IEvent
+    {
+        public FvdShowOfferEvent()
+        {
+        }
+    }
+}

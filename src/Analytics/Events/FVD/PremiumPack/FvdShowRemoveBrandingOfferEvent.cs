@@ -1,0 +1,9 @@
+namespace Analytics.Events.FVD.PremiumPack
+{
+    public class FvdShowRemoveBrandingOfferEvent : IEvent
+    {
+        public FvdShowRemoveBrandingOfferEvent()
+        {
+        }
+    }
+}

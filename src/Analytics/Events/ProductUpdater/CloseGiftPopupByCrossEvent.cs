@@ -1,0 +1,9 @@
+namespace Analytics.Events.ProductUpdater
+{
+    public class CloseGiftPopupByCrossEvent : IEvent
+    {
+        public CloseGiftPopupByCrossEvent()
+        {
+        }
+    }
+}

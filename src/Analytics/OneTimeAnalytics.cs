@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+namespace Analytics
+{
+    public class OneTimeAnalytics : IAnalytics
+    {
+        private readonly IAnalytics _analytics;
+        private readonly List<System.Type> _handledEventTypes = new List<System.Type>();
+
+        public OneTimeAnalytics(IAnalytics analytics)
+        {
+            _analytics = analytics;
+        }
+
+        public void HandleEvent(IEvent @event)
+        {
+            if (_handledEventTypes.Contains(@event.GetType()))
+            {
+                return;
+            }
+
+            _handledEventTypes.Add(@event.GetType());
+            _analytics.HandleEvent(@event);
+        }
+    }
+}

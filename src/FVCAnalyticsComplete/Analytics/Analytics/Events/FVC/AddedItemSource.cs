@@ -1,0 +1,13 @@
+namespace Analytics.Events.FVC
+{
+    public enum AddedItemSource
+    {
+        Toolbar,
+        MainWindowButtons,
+        DragAndDrop,
+        Clipboard,
+        CommandLine,
+        FileAssociation,
+        ContextMenu
+    }
+}

@@ -1,0 +1,16 @@
+using SplitTesting;
+namespace Analytics.Events.FVC.SplitTests
+{
+    public class PreselectedCrossSellItems
+    {
+        public class FirstStartEvent : IEvent
+        {
+            public FirstStartEvent(SplitTestGroup group)
+            {
+                Group = group;
+            }
+
+            public SplitTestGroup Group { get; }
+        }
+    }
+}

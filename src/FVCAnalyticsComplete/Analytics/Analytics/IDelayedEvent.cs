@@ -1,0 +1,7 @@
+namespace Analytics
+{
+    public interface IDelayedEvent : IEvent
+    {
+        bool NeedToSend { get; set; }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+
+namespace Analytics.Events.FVC
+{
+    public class GoldPackShowWizardFromAdsEvent : IEvent, IWizardSessionId
+    {
+        public Guid WizardSessionId { get; private set; }
+
+        public GoldPackShowWizardFromAdsEvent(Guid wizardSessionId)
+        {
+            WizardSessionId = wizardSessionId;
+        }
+
+        public override bool Equals(object obj)
+        {
+            GoldPackShowWizardFromAdsEvent e = obj as GoldPackShowWizardFromAdsEvent;
+            if (e != null)
+            {
+                return WizardSessionId.Equals(e.WizardSessionId);
+            }
+
+            return false;
+        }
+
+        public override int GetHashCode()
+        {
+            return -1268064950 + EqualityComparer<Guid>.Default.GetHashCode(WizardSessionId);
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+
+namespace Analytics.Events.FVC
+{
+    public class MegaPackShowWizardFromAdsEvent : IEvent, IWizardSessionId
+    {
+        public Guid WizardSessionId { get; private set; }
+
+        public MegaPackShowWizardFromAdsEvent(Guid wizardSessionId)
+        {
+            WizardSessionId = wizardSessionId;
+        }
+        public override bool Equals(object obj)
+        {
+            MegaPackShowWizardFromAdsEvent e = obj as MegaPackShowWizardFromAdsEvent;
+            if (e != null)
+            {
+                return WizardSessionId.Equals(e.WizardSessionId);
+            }
+
+            return false;
+        }
+
+        public override int GetHashCode()
+        {
+            return -1268064950 + EqualityComparer<Guid>.Default.GetHashCode(WizardSessionId);
+        }
+    }
+}

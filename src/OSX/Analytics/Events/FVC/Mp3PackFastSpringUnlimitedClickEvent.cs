@@ -1,0 +1,8 @@
+using Analytics.Events;
+
+namespace Analytics.Events.FVC
+{
+    public class Mp3PackFastSpringUnlimitedClickEvent : IEvent
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+
+namespace Analytics.Events.FVC
+{
+    public class SubtitlesPackShowWizardFromAdsEvent : IEvent, IWizardSessionId
+    {
+        public Guid WizardSessionId { get; private set; }
+
+        public SubtitlesPackShowWizardFromAdsEvent(Guid wizardSessionId)
+        {
+            WizardSessionId = wizardSessionId;
+        }
+
+        public override bool Equals(object obj)
+        {
+            SubtitlesPackShowWizardFromAdsEvent e = obj as SubtitlesPackShowWizardFromAdsEvent;
+            if (e != null)
+            {
+                return WizardSessionId.Equals(e.WizardSessionId);
+            }
+
+            return false;
+        }
+
+        public override int GetHashCode()
+        {
+            return -1268064950 + EqualityComparer<Guid>.Default.GetHashCode(WizardSessionId);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Analytics.Events.FVC
+{
+    public class WebPackFastspringClickEvent : IEvent, IWizardSessionId
+    {
+        public WebPackFastspringClickEvent(Guid wizardSessionId, string offerType)
+        {
+            WizardSessionId = wizardSessionId;
+            OfferType = offerType;
+        }
+
+        public Guid WizardSessionId { get; private set; }
+
+        public string OfferType { get; private set; }
+    }
+}
