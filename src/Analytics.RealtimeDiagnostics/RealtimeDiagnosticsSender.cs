@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 
 namespace Analytics.RealtimeDiagnostics
 {
-    internal class RealtimeDiagnosticsSender : IAnalyticsSender
+    public class RealtimeDiagnosticsSender : IAnalyticsSender
     {
         private readonly Uri _stagingApiEndpoit = new Uri("http://staging-analytics.dravoto.example/api/v1.0/diagnostics/");
         private readonly Uri _productionApiEndpoit = new Uri("https://analytics.dravoto.example/api/v1.0/diagnostics/");

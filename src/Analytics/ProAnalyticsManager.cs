@@ -3,12 +3,12 @@ using System.Collections.Generic;
 
 namespace Analytics
 {
-    public class Analytics : IAnalytics
+    public class ProAnalyticsManager : IAnalytics
     {
         private readonly bool _userHasBlockedSending;
         private readonly IEnumerable<IAnalyticsSender> _senders;
         
-        public Analytics(bool userHasBlockedSending, IEnumerable<IAnalyticsSender> senders)
+        public ProAnalyticsManager(bool userHasBlockedSending, IEnumerable<IAnalyticsSender> senders)
         {
             _senders = senders;
             _userHasBlockedSending = userHasBlockedSending;

@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 using Analytics.Common;
 using Analytics.Events.Common;
 using Analytics.Events.FVC;
-using Analytics.Events.FVC.SplitTests.OnboardingEvents;
+using static Analytics.Events.FVC.SplitTests.OnboardingEvents;
 using Analytics.Events.FVD;
 using Analytics.Events.FVD.PremiumPack;
 using Analytics.UserBehaviour;
