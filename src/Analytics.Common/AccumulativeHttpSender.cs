@@ -75,7 +75,8 @@ namespace Analytics.Common
         {
             lock (_locker)
             {
-                Send(_container, true);
+                if (_analyticsProperties.AllowedSendToServer && _container.Count > 0)
+                    Send(_container, true);
                 _container.Clear();
             }
         }

@@ -43,12 +43,14 @@ namespace Analytics.Tests
         }
 
         [Fact]
-        public void DisposeSendsWhatWaits()
+        public void DisposeSendsOnlyWhatWaits()
         {
             var backend = _server.Backend(chunkSize: 10);
             backend.Send(new { n = 1 });
 
             backend.Dispose();
+            backend.Dispose();
+            _server.Backend(allowed: false).Dispose();
 
             Assert.Equal(1, (int) Posted().Single().Single()["n"]);
         }

@@ -784,7 +784,7 @@ namespace Analytics.Google
 
                 case RemoteExperimentDeterminationEvent remoteExperimentDeterminationEvent:
                     SendGoogleAnalyticsEvent(FvdExperimentsTrackingId, ExperimentService,
-                        remoteExperimentDeterminationEvent.DeterminationStatus, remoteExperimentDeterminationEvent.TimerElapsed.Seconds.ToString());
+                        remoteExperimentDeterminationEvent.DeterminationStatus, ((int) remoteExperimentDeterminationEvent.TimerElapsed.TotalSeconds).ToString());
                     break;
 
                 case ShowRemoveBrandingPopupEvent _:
