@@ -17,32 +17,21 @@ namespace Analytics.AnalyticsProperties
             _analyticsSettingsUri = analyticsSettingsUri;
         }
 
-        public AnalyticsProperties GetAnalyticsProperties(
-                AnalyticsProperties
-                        defaulValueProperties)
+        public AnalyticsProperties GetAnalyticsProperties(AnalyticsProperties defaultValueProperties)
         {
-            var responseResult =
-                    defaulValueProperties;
+            var responseResult = defaultValueProperties;
 
             try
             {
-                var response =
-                        _client.GetStringAsync(
-                                _analyticsSettingsUri);
-                var
-                        haveExitOfferSetting =
-                                JObject.Parse(response
-                                                .Result);
-                responseResult =
-                        JsonConvert.DeserializeObject<AnalyticsProperties>(haveExitOfferSetting["UserBehaviour"].ToString())
-                        ??
-                        defaulValueProperties;
+                var response = _client.GetStringAsync(_analyticsSettingsUri);
+                var settings = JObject.Parse(response.Result);
+                responseResult = JsonConvert.DeserializeObject<AnalyticsProperties>(settings["UserBehaviour"].ToString())
+                                 ?? defaultValueProperties;
             }
             catch (Exception)
             {
             }
-            return
-                    responseResult;
+            return responseResult;
         }
     }
 }

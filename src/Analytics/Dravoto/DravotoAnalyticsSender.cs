@@ -32,8 +32,8 @@ namespace Analytics.Dravoto
                 case OpenWithFileEvent openWithFileEvent:
                     SendDravotoAnalyticsEvent(new DravotoAnalyticsEvent(_userId, "open_with", openWithFileEvent.MediaDescription));
                     break;
-                case PasteUrlEvent showMainWindowEvent:
-                    SendDravotoAnalyticsEvent(new DravotoAnalyticsEvent(_userId, "paste_url", showMainWindowEvent.Url));
+                case PasteUrlEvent pasteUrlEvent:
+                    SendDravotoAnalyticsEvent(new DravotoAnalyticsEvent(_userId, "paste_url", pasteUrlEvent.Url));
                     break;
                 default:
                     return false;

@@ -752,9 +752,9 @@ namespace Analytics.Google
                         failureLoadingEvent.PackName);
                     break;
 
-                case FvdClickPayOnPaymentButtonEvent fvdSubscriptionClickpurchaseEvent:
+                case FvdClickPayOnPaymentButtonEvent fvdClickPayOnPaymentButtonEvent:
                     SendGoogleAnalyticsEvent(FvdPremiumPackTrackingId, FvdSubscription, "click",
-                        $"fvd_pay_selected_{fvdSubscriptionClickpurchaseEvent.PackName}_{fvdSubscriptionClickpurchaseEvent.PaySystem}_{fvdSubscriptionClickpurchaseEvent.PaymentType}");
+                        $"fvd_pay_selected_{fvdClickPayOnPaymentButtonEvent.PackName}_{fvdClickPayOnPaymentButtonEvent.PaySystem}_{fvdClickPayOnPaymentButtonEvent.PaymentType}");
                     break;
 
                 case FvdShowOfferEvent _:
@@ -770,16 +770,16 @@ namespace Analytics.Google
                         $"{fvdShowDiscountOfferEvent.PackName}_{fvdShowDiscountOfferEvent.Price}");
                     break;
 
-                case FvdClickDiscountPayOnPaymentButtonEvent fvdSubscriptionDiscountClickpurchaseEvent:
+                case FvdClickDiscountPayOnPaymentButtonEvent fvdClickDiscountPayOnPaymentButtonEvent:
                     SendGoogleAnalyticsEvent(FvdPremiumPackTrackingId, FvdSubscription,
-                        $"sale_{fvdSubscriptionDiscountClickpurchaseEvent.PackName}",
-                        $"fvd_pay_selected_{fvdSubscriptionDiscountClickpurchaseEvent.PackName}_{fvdSubscriptionDiscountClickpurchaseEvent.PaySystem}");
+                        $"sale_{fvdClickDiscountPayOnPaymentButtonEvent.PackName}",
+                        $"fvd_pay_selected_{fvdClickDiscountPayOnPaymentButtonEvent.PackName}_{fvdClickDiscountPayOnPaymentButtonEvent.PaySystem}");
                     break;
 
-                case PayabilityRateDeterminationEvent payAbilityRateDeterminationEvent:
+                case PayabilityRateDeterminationEvent payabilityRateDeterminationEvent:
                     SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, FvcPayabilityRate,
-                        $"determination_{payAbilityRateDeterminationEvent.Status.ToString().ToLowerInvariant()}",
-                        ((int) payAbilityRateDeterminationEvent.Elapsed.TotalSeconds).ToString());
+                        $"determination_{payabilityRateDeterminationEvent.Status.ToString().ToLowerInvariant()}",
+                        ((int) payabilityRateDeterminationEvent.Elapsed.TotalSeconds).ToString());
                     break;
 
                 case RemoteExperimentDeterminationEvent remoteExperimentDeterminationEvent:
@@ -944,10 +944,10 @@ namespace Analytics.Google
                         "click_download_with_logo");
                     break;
 
-                case FvdRemoveBrandingAttentionPopupPaySelectedEvent fvdCrossSellAttentionSelectedEvent:
+                case FvdRemoveBrandingAttentionPopupPaySelectedEvent fvdRemoveBrandingAttentionPopupPaySelectedEvent:
                     SendGoogleAnalyticsEvent(FvdExperimentsTrackingId, FvdRemoveBrandingPopup,
                         "pay_selected_notification_popup",
-                        $"{fvdCrossSellAttentionSelectedEvent.PaymentInformation}_{fvdCrossSellAttentionSelectedEvent.PaymentSystem}");
+                        $"{fvdRemoveBrandingAttentionPopupPaySelectedEvent.PaymentInformation}_{fvdRemoveBrandingAttentionPopupPaySelectedEvent.PaymentSystem}");
                     break;
 
                 case Analytics.Events.FVC.SplitTests.PopularFormatsOfferwall.FirstStartEvent popularFormatsOfferwallFirstStartEvent:
@@ -1200,13 +1200,13 @@ namespace Analytics.Google
             }
         }
 
-        private void RemoveRunningRequest(Task result)
+        private void RemoveRunningRequest(Task task)
         {
             lock (_locker)
             {
-                if (_runningRequests.Contains(result))
+                if (_runningRequests.Contains(task))
                 {
-                    _runningRequests.Remove(result);
+                    _runningRequests.Remove(task);
                 }
             }
         }

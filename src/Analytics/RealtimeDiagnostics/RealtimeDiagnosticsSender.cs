@@ -9,8 +9,8 @@ namespace Analytics.RealtimeDiagnostics
 {
     public class RealtimeDiagnosticsSender : IAnalyticsSender
     {
-        private readonly Uri _stagingApiEndpoit = new Uri("http://staging-analytics.dravoto.example/api/v1.0/diagnostics/");
-        private readonly Uri _productionApiEndpoit = new Uri("https://analytics.dravoto.example/api/v1.0/diagnostics/");
+        private readonly Uri _stagingApiEndpoint = new Uri("http://staging-analytics.dravoto.example/api/v1.0/diagnostics/");
+        private readonly Uri _productionApiEndpoint = new Uri("https://analytics.dravoto.example/api/v1.0/diagnostics/");
         private readonly HttpClient _httpClient;
         private readonly string _country;
         private readonly Uri _baseAddress;
@@ -53,10 +53,10 @@ namespace Analytics.RealtimeDiagnostics
         {
             if (environmentProvider.GetEnvironment() == ApplicationEnvironment.Stage)
             {
-                return _stagingApiEndpoit;
+                return _stagingApiEndpoint;
             }
 
-            return _productionApiEndpoit;
+            return _productionApiEndpoint;
         }
     }
 }

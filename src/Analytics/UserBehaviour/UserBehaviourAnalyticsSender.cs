@@ -15,9 +15,9 @@ namespace Analytics.UserBehaviour
         private readonly IElapsedTimer _elapsedTimer;
         private bool _sentCrash;
 
-        public UserBehaviourAnalyticsSender(AccumulativeHttpSender accumulativeAccumulativeHttpSender, string userId, string sessionId, string userCountry, string applicationName, IElapsedTimer elapsedTimer)
+        public UserBehaviourAnalyticsSender(AccumulativeHttpSender accumulativeHttpSender, string userId, string sessionId, string userCountry, string applicationName, IElapsedTimer elapsedTimer)
         {
-            _accumulativeHttpSender = accumulativeAccumulativeHttpSender;
+            _accumulativeHttpSender = accumulativeHttpSender;
             _userId = userId;
             _sessionId = sessionId;
             _userCountry = userCountry;

@@ -7,21 +7,20 @@ namespace Analytics.Events.FVC
 {
     public class FvcStartSessionEvent : IEvent, IEventWithCreationDateTime
     {
-        private readonly List<RollExperimentEvent.SettedVariant> _list = new List<RollExperimentEvent.SettedVariant>();
+        private readonly List<RollExperimentEvent.SettedVariant> _experimentVariants = new List<RollExperimentEvent.SettedVariant>();
 
         public FvcStartSessionEvent(Dictionary<string, string> settedVariants, DateTime creationDateTime)
         {
-            _list.Clear();
             foreach (var kvp in settedVariants)
             {
-                _list.Add(new RollExperimentEvent.SettedVariant(kvp.Key, kvp.Value));
+                _experimentVariants.Add(new RollExperimentEvent.SettedVariant(kvp.Key, kvp.Value));
             }
             CreationDateTime = creationDateTime;
         }
 
         public object Parameters => new
         {
-            ExperimentVariants = _list
+            ExperimentVariants = _experimentVariants
         };
 
         public DateTime CreationDateTime { get; }

@@ -6,20 +6,19 @@ namespace Analytics.Events.FVD
 {
     public class FvdStartSessionEvent : IEvent
     {
-        private readonly List<RollExperimentEvent.SettedVariant> _list = new List<RollExperimentEvent.SettedVariant>();
+        private readonly List<RollExperimentEvent.SettedVariant> _experimentVariants = new List<RollExperimentEvent.SettedVariant>();
 
         public FvdStartSessionEvent(Dictionary<string, string> settedVariants)
         {
-            _list.Clear();
             foreach (var kvp in settedVariants)
             {
-                _list.Add(new RollExperimentEvent.SettedVariant(kvp.Key, kvp.Value));
+                _experimentVariants.Add(new RollExperimentEvent.SettedVariant(kvp.Key, kvp.Value));
             }
         }
 
         public object Parameters => new
         {
-            ExperimentVariants = _list
+            ExperimentVariants = _experimentVariants
         };
     }
 }

@@ -72,12 +72,12 @@ namespace Analytics.Google.DSL
             }
 
             var workingArray = source.ToCharArray();
-            var length1 = workingArray.Length;
-            while (Encoding.ASCII.GetByteCount(workingArray, 0, length1) > length)
+            var trimmedLength = workingArray.Length;
+            while (Encoding.ASCII.GetByteCount(workingArray, 0, trimmedLength) > length)
             {
-                length1--;
+                trimmedLength--;
             }
-            return new string(workingArray, 0, length1);
+            return new string(workingArray, 0, trimmedLength);
         }
 
         public static implicit operator FormUrlEncodedContent(FormUrlEncodedContentForGoogleAnalyticsBuilder builder)
