@@ -1,5 +1,4 @@
 using System;
-using System.Xml.Serialization;
 using Analytics.Common;
 using Analytics.Events.Common;
 using Analytics.Events.FVC;
@@ -34,19 +33,19 @@ namespace Analytics.Funnels
             switch (@event)
             {
                 case RollExperimentEvent rollExperimentEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Roll Experiment")
                         .WithParameters(rollExperimentEvent.Parameters)
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case ForcedExperimentEvent forcedExperimentEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Forced Experiment")
                         .WithParameters(forcedExperimentEvent.Parameters)
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case ApplicationOpenedEvent applicationOpenedEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                             .WithName("Open Application")
                             .WithElapsedTime(elapsedMilliseconds)
                             .WithParameters(applicationOpenedEvent.Parameters, applicationOpenedEvent.ParametersVersion),
@@ -54,19 +53,19 @@ namespace Analytics.Funnels
                     break;
                 case FvcStartSessionEvent fvcStartSessionEvent:
                     var elapsedMillisecondsSinceCreationDateTime = elapsedMilliseconds - (long)(DateTime.Now - fvcStartSessionEvent.CreationDateTime).TotalMilliseconds;  
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Start Session")
                         .WithParameters(fvcStartSessionEvent.Parameters)
                         .WithElapsedTime(elapsedMillisecondsSinceCreationDateTime));
                     break;
                 case ShowMainWindowFirstTimeEvent showMainWindowFirstTimeEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Show")
                         .WithLabel("Main window for the first time per session")
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case ClickConvertToButtonEvent clickConvertToButtonEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Convert to")
                         .WithParameters(new
@@ -76,13 +75,13 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case CloseApplicationEvent closeApplicationEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                             .WithName("Close Application")
                             .WithElapsedTime(elapsedMilliseconds),
                         sendRightNow: true, sendSynchronously: true);
                     break;
                 case ShowPackOfferEvent showPackOfferEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Show offer")
                         .WithParameters(new
                         {
@@ -91,7 +90,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case ClickPaymentButtonEvent clickPaymentButtonEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Execute command")
                         .WithParameters(new
                         {
@@ -102,7 +101,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case ItemAddedSuccessEvent itemAddedSuccessEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Add item")
                         .WithLabel(itemAddedSuccessEvent.Source.ToAnalyticsString())
                         .WithParameters(new
@@ -112,7 +111,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case ItemAddedFailedEvent itemAddedFailedEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Show")
                         .WithLabel("Add file error notification")
                         .WithParameters(new
@@ -123,7 +122,7 @@ namespace Analytics.Funnels
                     break;
 
                 case FormatPropertiesWindowShownEvent formatPropertiesWindowShownEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Show")
                         .WithLabel("Format properties window")
                         .WithParameters(new
@@ -133,7 +132,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case FormatPropertiesWindowClosedEvent formatPropertiesWindowClosedEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Close button on format properties window")
                         .WithParameters(new
@@ -144,7 +143,7 @@ namespace Analytics.Funnels
                     break;
 
                 case RemoveBrandingButtonOnFormatPropertiesWindowClickEvent removeBrandingButtonOnFormatPropertiesWindowClickEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Remove branding button on format properties window")
                         .WithParameters(new
@@ -154,7 +153,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case ConvertButtonOnFormatPropertiesWindowClickEvent convertButtonOnFormatPropertiesWindowClickEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Convert button on format properties window")
                         .WithParameters(new
@@ -165,7 +164,7 @@ namespace Analytics.Funnels
                     break;
 
                 case ShowFileInFolderClickEvent showFileInFolderClickEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Show file in folder button")
                         .WithParameters(new
@@ -175,7 +174,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case PlayConvertedFileClickEvent playConvertedFileClickEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Play converted video button")
                         .WithParameters(new
@@ -186,7 +185,7 @@ namespace Analytics.Funnels
                     break;
 
                 case ClickRemoveBrandingOnRemoveBrandingPopupEvent clickRemoveBrandingOnRemoveBrandingPopupEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Remove branding button on notification popup")
                         .WithParameters(new
@@ -196,7 +195,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case ClickContinueOnRemoveBrandingPopupEvent clickContinueOnRemoveBrandingPopupEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Continue button on remove branding notification popup")
                         .WithParameters(new
@@ -206,7 +205,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case CloseRemoveBrandingPopupEvent closeRemoveBrandingPopupEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Close button on remove branding notification popup")
                         .WithParameters(new
@@ -216,14 +215,14 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case ClickRemoveBrandingOnHelpMenuItemEvent clickRemoveBrandingOnHelpMenuItemEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Remove branding main menu button")
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
 
                 case RemoveBrandingtPaymentSystemClickEvent removeBrandingtPaymentSystemClickEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Payment system")
                         .WithParameters(new
@@ -237,7 +236,7 @@ namespace Analytics.Funnels
                     break;
 
                 case Events.FVC.SplitTests.OnboardingEvents.CloseWindowEvent closeWindowEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Onboarding close")
                         .WithParameters(new
@@ -247,7 +246,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case SlideShownEvent slideShownEvent:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Show")
                         .WithLabel("Onboarding")
                         .WithParameters(new
@@ -257,7 +256,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case FvdShowOfferEvent _:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Show")
                         .WithLabel("Purchase offer")
                         .WithParameters(new
@@ -267,7 +266,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case FvdShowRemoveBrandingOfferEvent _:
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Show")
                         .WithLabel("Purchase offer")
                         .WithParameters(new
@@ -276,30 +275,26 @@ namespace Analytics.Funnels
                         })
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
-                case FvdClickPayOnPaymentButtonEvent evnt:
-                    var packName = evnt.PackName;
-                    var paySystem = evnt.PaySystem;
-                    var type = evnt.PaymentType;
-
-                    SendEvent((FunnelEvent)FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                case FvdClickPayOnPaymentButtonEvent fvdClickPayOnPaymentButtonEvent:
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Click")
                         .WithLabel("Payment system")
                         .WithParameters(new
                         {
-                            PackName = packName,
-                            PaySystem = type,
-                            PayContext = paySystem
+                            PackName = fvdClickPayOnPaymentButtonEvent.PackName,
+                            PaySystem = fvdClickPayOnPaymentButtonEvent.PaymentType,
+                            PayContext = fvdClickPayOnPaymentButtonEvent.PaySystem
                         })
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case FvdStartSessionEvent fvdStartSessionEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Start Session")
                         .WithParameters(fvdStartSessionEvent.Parameters)
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case FvdCloseApplicationEvent fvdCloseApplicationEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                             .WithName("Close Application")
                             .WithElapsedTime(elapsedMilliseconds),
                         sendRightNow: true, sendSynchronously: true);
@@ -310,7 +305,7 @@ namespace Analytics.Funnels
                         break;
                     }
 
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Add link")
                         .WithParameters(new
                         {
@@ -321,7 +316,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case StartDownloadEvent startDownloadEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Start video download")
                         .WithParameters(new
                         {
@@ -333,7 +328,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case FvdVideoDownloadEvent fvdVideoDownloadEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Video download")
                         .WithParameters(new
                         {
@@ -345,7 +340,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case StartPlaylistDownloadEvent startPlaylistDownloadEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Start playlist download")
                         .WithParameters(new
                         {
@@ -358,7 +353,7 @@ namespace Analytics.Funnels
                         .WithElapsedTime(elapsedMilliseconds));
                     break;
                 case StopPlaylistDownloadEvent stopPlaylistDownloadEvent:
-                    SendEvent((FunnelEvent) FunnelEventBuilder.Create(_userId, _sessionId, _application)
+                    SendEvent(FunnelEventBuilder.Create(_userId, _sessionId, _application)
                         .WithName("Playlist download")
                         .WithParameters(new
                         {
