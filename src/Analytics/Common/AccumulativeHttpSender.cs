@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Analytics.AnalyticsProperties;
 using Newtonsoft.Json;
 
 namespace Analytics.Common

@@ -1,6 +1,5 @@
 using System.Net.Http;
 using System.Threading.Tasks;
-using Analytics.AnalyticsProperties;
 using Analytics.Events;
 using Analytics.Events.FVC;
 using Analytics.Events.FVD;

@@ -1,5 +1,3 @@
-using Analytics.Events.Common;
-
 namespace Analytics.Google
 {
     public class AfterConvertationRemoveBrandingShowPurchaseNotificationPopupEvent : IEvent

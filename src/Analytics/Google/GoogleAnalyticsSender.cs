@@ -7,9 +7,7 @@ using System.Threading.Tasks;
 using Analytics.Events;
 using Analytics.Events.FAC;
 using Analytics.Events.FVC;
-using static Analytics.Events.FVC.SplitTests.CharityPopupOnRemoveBranding;
 using static Analytics.Events.FVC.SplitTests.FvcInApp;
-using static Analytics.Events.FVC.SplitTests.GiraffeTimer;
 using static Analytics.Events.FVC.SplitTests.MegaPackButtonTimer;
 using static Analytics.Events.FVC.SplitTests.OnboardingEvents;
 using static Analytics.Events.FVC.SplitTests.PopularFormatsOfferwall;
@@ -22,7 +20,6 @@ using Analytics.Events.FVD.FvdRemoveBrandingAttentionPopup;
 using Analytics.Events.FVD.PremiumPack;
 using Analytics.Events.KingLevel;
 using Analytics.Events.ProductUpdater;
-using Analytics.Google.DSL;
 using Toggling;
 
 namespace Analytics.Google
@@ -1182,7 +1179,6 @@ namespace Analytics.Google
             AddRunningRequest(runningRequestTask);
             runningRequestTask.ContinueWith(task =>
             {
-                if (task.IsFaulted) { }
                 RemoveRunningRequest(runningRequestTask);
             });
         }

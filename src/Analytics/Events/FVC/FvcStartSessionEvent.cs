@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Analytics.Events.Common;
-using Newtonsoft.Json;
 
 namespace Analytics.Events.FVC
 {

@@ -1,5 +1,3 @@
-using Analytics.Events;
-
 namespace Analytics.Events.FVC
 {
     public class Mp3PackPayPalUnlimitedClickEvent : IEvent

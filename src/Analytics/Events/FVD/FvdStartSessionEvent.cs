@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Analytics.Events.Common;
-using Newtonsoft.Json;
 
 namespace Analytics.Events.FVD
 {

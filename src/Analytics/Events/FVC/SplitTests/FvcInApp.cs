@@ -1,4 +1,3 @@
-using SplitTesting;
 using System;
 
 namespace Analytics.Events.FVC.SplitTests

@@ -1,4 +1,3 @@
-using Analytics.Events;
 using SplitTesting;
 
 namespace Analytics.Events.FVC.SplitTests
