@@ -66,7 +66,7 @@ namespace Analytics.Common
             }
         }
 
-        private void HandleErrorMessage(Task<HttpResponseMessage> rm)
+        private void HandleErrorMessage(Task<HttpResponseMessage> responseTask)
         {
         }
 
